@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class InjuryDebugOutput
+{
+    public Injury _injury;
+    public Player _player;
+    public int _year;
+
+    /// <summary>
+    /// Arguments are stored as given; null and any year value are accepted.
+    /// </summary>
+    public InjuryDebugOutput(Player player, Injury injury, int year)
+    {
+        _player = player;
+        _injury = injury;
+        _year = year;
+    }
+}
