@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CalendarDisplay : MonoBehaviour
+{
+    public static bool _isActive;
+}

@@ -1,0 +1,4 @@
+public static class ConstructionController
+{
+    public static void HardReset() { throw new System.NotImplementedException("issue 3"); }
+}

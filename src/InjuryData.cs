@@ -1,0 +1,4 @@
+public static class InjuryData
+{
+    public static string GetInjuryName(int index) { throw new System.NotImplementedException("issue 3"); }
+}

@@ -1,0 +1,10 @@
+public enum StaffType
+{
+    Manager,
+    AssistantManager,
+    Coach,
+    CommercialManager,
+    Physiotherapist,
+    Scout,
+    AcademyManager
+}
