@@ -1,4 +1,7 @@
 public static class ConstructionController
 {
-    public static void HardReset() { throw new System.NotImplementedException("issue 3"); }
+    // Holds no state yet: nothing to reset.
+    public static void HardReset()
+    {
+    }
 }

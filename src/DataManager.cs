@@ -798,6 +798,8 @@ public class DataManager : MonoBehaviour
             {
                 GlobalFilePath = persistentDataPath + "/";
             }
+            // Loads again from the folder picked above.
+            LoadGame();
         }
     }
     public BasePanel _corruptDataPopup;
@@ -815,6 +817,13 @@ public class DataManager : MonoBehaviour
 
     void LoadGame()
     {
+        // After a failed load, ResetData or RestartLoadProcess has already picked the folder, so it
+        // is kept. The binary loader hands a JSON save over to LoadDataJSON by itself.
+        if (_loadFailures > 0)
+        {
+            StartCoroutine(LoadData1());
+            return;
+        }
         int loadVersion = 0;
         int playerPrefSave = PlayerPrefs.GetInt("LastSave", 0);
         if (playerPrefSave > 0)
@@ -1729,10 +1738,14 @@ public class DataManager : MonoBehaviour
         jsonString = JsonConvert.SerializeObject(ChunkList, Formatting.None, settings);
 
         // With TypeNameHandling.All, Json.NET writes a list as an object with $type and $values,
-        // so the text ends in "]}". Dropping those two characters and adding a comma leaves the
-        // array open for the next chunk.
-        jsonString = jsonString.Remove(jsonString.Length - 2, 2);
-        jsonString += ",";
+        // so the text ends in "]}". When more items follow, dropping those two characters and
+        // adding a comma leaves the array open for the next chunk; a first chunk that is also the
+        // last keeps them.
+        if (Pcount < Players.Count)
+        {
+            jsonString = jsonString.Remove(jsonString.Length - 2, 2);
+            jsonString += ",";
+        }
         data = GetBytes(jsonString);
         pFile.Write(data, 0, data.Length);
         Debug.Log(path);
@@ -1781,8 +1794,11 @@ public class DataManager : MonoBehaviour
         ChunkList = Staff.GetRange(0, Pcount);
         jsonString = JsonConvert.SerializeObject(ChunkList, Formatting.None, settings);
 
-        jsonString = jsonString.Remove(jsonString.Length - 2, 2);
-        jsonString += ",";
+        if (Pcount < Staff.Count)
+        {
+            jsonString = jsonString.Remove(jsonString.Length - 2, 2);
+            jsonString += ",";
+        }
         data = GetBytes(jsonString);
         staffFile.Write(data, 0, data.Length);
         Debug.Log(path);
@@ -1827,8 +1843,11 @@ public class DataManager : MonoBehaviour
         ChunkList = Fixtures.GetRange(0, Pcount);
         jsonString = JsonConvert.SerializeObject(ChunkList, Formatting.None, settings);
 
-        jsonString = jsonString.Remove(jsonString.Length - 2, 2);
-        jsonString += ",";
+        if (Pcount < Fixtures.Count)
+        {
+            jsonString = jsonString.Remove(jsonString.Length - 2, 2);
+            jsonString += ",";
+        }
         data = GetBytes(jsonString);
         fixturesFile.Write(data, 0, data.Length);
         Debug.Log(path);

@@ -2,7 +2,20 @@ using System;
 
 public static class DateManager
 {
-    public static DateTime GetDate() { throw new System.NotImplementedException("issue 3"); }
-    public static void SetDate(DateTime date) { throw new System.NotImplementedException("issue 3"); }
-    public static void HardReset() { throw new System.NotImplementedException("issue 3"); }
+    static DateTime s_date;
+
+    public static DateTime GetDate()
+    {
+        return s_date;
+    }
+
+    public static void SetDate(DateTime date)
+    {
+        s_date = date;
+    }
+
+    public static void HardReset()
+    {
+        s_date = default(DateTime);
+    }
 }

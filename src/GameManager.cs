@@ -4,6 +4,19 @@ public class GameManager : MonoBehaviour
 {
     public static GameManager Instance;
 
-    public static void Create() { throw new System.NotImplementedException("issue 3"); }
-    public Club GetMyClub() { throw new System.NotImplementedException("issue 3"); }
+    public static void Create()
+    {
+        if (Instance == null)
+        {
+            GameObject gameObject = new GameObject("GameManager");
+            Instance = gameObject.AddComponent<GameManager>();
+            DontDestroyOnLoad(gameObject);
+        }
+    }
+
+    public Club GetMyClub()
+    {
+        User user = DataManager.Instance.CurrentUser;
+        return user == null || user.club < 0 ? null : Club.GetClub(user.club);
+    }
 }

@@ -1,9 +1,24 @@
 using UnityEngine;
 
+/// <summary>
+/// The device's notifications are not rebuilt here: the prompts only log.
+/// </summary>
 public class NotificationManager : MonoBehaviour
 {
     public static NotificationManager Instance;
 
-    public void CheckNotificationPrompts() { throw new System.NotImplementedException("issue 3"); }
-    public void SetUpReturnNotifications() { throw new System.NotImplementedException("issue 3"); }
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    public void CheckNotificationPrompts()
+    {
+        Debug.Log("Notification prompts checked");
+    }
+
+    public void SetUpReturnNotifications()
+    {
+        Debug.Log("Return notifications set up");
+    }
 }

@@ -1,6 +1,22 @@
+using System.Collections.Generic;
+
 public static class RewardsList
 {
-    public static void Save() { throw new System.NotImplementedException("issue 3"); }
-    public static void Load() { throw new System.NotImplementedException("issue 3"); }
-    public static void HardReset() { throw new System.NotImplementedException("issue 3"); }
+    // Coin rewards waiting to be claimed. Nothing adds entries yet.
+    static List<int> s_entries = new List<int>();
+
+    public static void Save()
+    {
+        Utils.SaveList(s_entries, "RewardsList");
+    }
+
+    public static void Load()
+    {
+        s_entries = Utils.LoadList<int>("RewardsList");
+    }
+
+    public static void HardReset()
+    {
+        s_entries.Clear();
+    }
 }

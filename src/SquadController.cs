@@ -7,5 +7,17 @@ public class SquadController
         _club = club;
     }
 
-    public void VerifyWages() { throw new System.NotImplementedException("issue 3"); }
+    /// <summary>
+    /// Gives every squad player without a wage one from his potential.
+    /// </summary>
+    public void VerifyWages()
+    {
+        foreach (Player player in _club._players)
+        {
+            if (player.Wage <= 0)
+            {
+                player.Wage = player.Potential * 1000;
+            }
+        }
+    }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using Newtonsoft.Json;
 
 public class User
 {
@@ -8,14 +10,75 @@ public class User
     public DateTime gameDate;
     public int club = -1;
     public int _coins;
+    public int _coachingLevel;
 
-    public int GetCoinBalance() { throw new System.NotImplementedException("issue 3"); }
-    public void OverrideCoinBalance(int coins) { throw new System.NotImplementedException("issue 3"); }
-    public void AddCoins(int coins) { throw new System.NotImplementedException("issue 3"); }
-    public bool SpendCoins(int coins) { throw new System.NotImplementedException("issue 3"); }
-    public int GetCoachingLevel() { throw new System.NotImplementedException("issue 3"); }
-    public void Initialise() { throw new System.NotImplementedException("issue 3"); }
-    public byte[] Serialize() { throw new System.NotImplementedException("issue 3"); }
-    public void Deserialize(byte[] data) { throw new System.NotImplementedException("issue 3"); }
-    public static void LoadUser(Action<User> callback) { throw new System.NotImplementedException("issue 3"); }
+    public int GetCoinBalance()
+    {
+        return _coins;
+    }
+
+    public void OverrideCoinBalance(int coins)
+    {
+        _coins = coins;
+    }
+
+    public void AddCoins(int coins)
+    {
+        _coins += coins;
+    }
+
+    public bool SpendCoins(int coins)
+    {
+        if (_coins < coins)
+        {
+            return false;
+        }
+        _coins -= coins;
+        return true;
+    }
+
+    public int GetCoachingLevel()
+    {
+        return _coachingLevel;
+    }
+
+    public void Initialise()
+    {
+        // Every member is saved, so a loaded user has nothing to rebuild.
+    }
+
+    public byte[] Serialize()
+    {
+        MemoryStream stream = new MemoryStream();
+        BinaryWriter writer = new BinaryWriter(stream);
+        writer.Write(avatar);
+        writer.Write(lastSaveDate ?? string.Empty);
+        writer.Write(reputation);
+        writer.Write(gameDate.ToBinary());
+        writer.Write(club);
+        writer.Write(_coins);
+        writer.Write(_coachingLevel);
+        return stream.ToArray();
+    }
+
+    public void Deserialize(byte[] data)
+    {
+        BinaryReader reader = new BinaryReader(new MemoryStream(data));
+        avatar = reader.ReadInt32();
+        lastSaveDate = reader.ReadString();
+        reputation = reader.ReadSingle();
+        gameDate = DateTime.FromBinary(reader.ReadInt64());
+        club = reader.ReadInt32();
+        _coins = reader.ReadInt32();
+        _coachingLevel = reader.ReadInt32();
+    }
+
+    /// <summary>
+    /// Reads User.txt, as SaveClassObjectList writes it, from DataManager's current folder. An unreadable file throws.
+    /// </summary>
+    public static void LoadUser(Action<User> callback)
+    {
+        callback(JsonConvert.DeserializeObject<User>(File.ReadAllText(DataManager.Instance.GlobalFilePath + "User.txt"))
+            ?? throw new InvalidDataException("User.txt is empty"));
+    }
 }

@@ -1,5 +1,11 @@
 public static class YouthManager
 {
-    public static void Load() { throw new System.NotImplementedException("issue 3"); }
-    public static void HardReset() { throw new System.NotImplementedException("issue 3"); }
+    // Holds no state yet: nothing to rebuild after loading, nothing to reset.
+    public static void Load()
+    {
+    }
+
+    public static void HardReset()
+    {
+    }
 }
