@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public class BasePanel : MonoBehaviour
@@ -15,31 +16,38 @@ public class BasePanel : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Dismisses this panel; when it was the top one, the panel that came in before it is brought
+    /// back, so that what it shows on every bring-in is current.
+    /// </summary>
     public void Dismiss()
     {
+        BasePanel last = null;
         if (PanelManager.Instance != null)
         {
-            PanelManager.Instance._history.Remove(this);
+            List<BasePanel> history = PanelManager.Instance._history;
+            if (history.Count > 1 && history[history.Count - 1] == this)
+            {
+                last = history[history.Count - 2];
+            }
+            history.Remove(this);
         }
         PlayTransition(TransitionPlacement.Dismiss, () =>
         {
             gameObject.SetActive(false);
             DismissCompleteEvent();
         });
+        if (last != null)
+        {
+            last.BringIn(false);
+        }
     }
 
     public virtual void DismissCompleteEvent() { }
 
-    /// <summary>
-    /// Dismisses this panel and brings back the one that came in before it.
-    /// </summary>
     public void GoToLastPanel()
     {
         Dismiss();
-        if (PanelManager.Instance != null && PanelManager.Instance._history.Count > 0)
-        {
-            PanelManager.Instance._history[PanelManager.Instance._history.Count - 1].BringIn(false);
-        }
     }
 
     public virtual void Update() { }

@@ -74,6 +74,7 @@ public class ScreenTests
         DataManager dm = StartGame();
         PanelManager pm = MakePanelManager();
         OptionsPanel options = MakeOptions();
+        options.BringIn();
         options.OnSaveGame();
         NotificationPopUp note = pm._notificationPopUp;
         Assert.True(note.gameObject.activeSelf);
