@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 4: fixtures, league tables and mail.
+// Issue 4.
 public class CompetitionTests
 {
     public CompetitionTests() { Game.Reset(); }
@@ -68,25 +68,24 @@ public class CompetitionTests
     public void FixturesComeBackFromTheBinaryFileWithOverdueOnesSettled()
     {
         Game.Start();
-        // Saved out of date order.
+        // Saved out of date order, the first match between equal ratings.
         All.Reverse();
-        Fixture tie = All.Last();
-        tie._awayTeam._rating = tie._homeTeam._rating;
+        All.Last()._awayTeam._rating = All.Last()._homeTeam._rating;
         var before = All.OrderBy(f => f.GameID).Select(Row).ToList();
         string path = Game.DataPath + "/FixturesBinary.csd";
         FixtureManager.SaveFixtureListBinary(path, null);
-        DateManager.SetDate(new DateTime(2017, 7, 9));
+        DateTime now = new DateTime(2017, 7, 9);
+        DateManager.SetDate(now);
 
         FixtureManager.LoadFixtures(path);
         Assert.Equal(before, All.OrderBy(f => f.GameID).Select(Row));
         Assert.Equal(All.Select(f => f._matchDate).OrderBy(d => d), All.Select(f => f._matchDate));
-        // The friendlies of 1 and 8 July are overdue; 1-0 to the higher rating, the away club on a tie.
+        // 1 and 8 July are overdue: 1-0 to the higher rating, to the away club on a tie.
         foreach (Fixture f in All)
         {
             int home = f._homeTeam.GetClubRating() > f._awayTeam.GetClubRating() ? 1 : 0;
-            Assert.Equal(f._matchDate.Day < 9 ? (true, home, 1 - home) : (false, 0, 0), (f._played, f._homeScore, f._awayScore));
+            Assert.Equal(f._matchDate < now ? (true, home, 1 - home) : (false, 0, 0), (f._played, f._homeScore, f._awayScore));
         }
-        Assert.Equal(1, FixtureManager.GetFixture(tie.GameID)._awayScore);
         Assert.Contains(All, f => f._homeScore == 1);
     }
 
@@ -116,7 +115,7 @@ public class CompetitionTests
     public void ClubsAreRankedByRatingAndTheBestRatedTopClubsGoToEurope()
     {
         Game.Start();
-        // A new game picks the entrants before the ratings are worked out; generated again, it has them.
+        // Again, now that the ratings are worked out.
         FixtureManager.GenerateFixtures(true);
         List<Club> clubs = DataManager.Instance.Clubs.OrderByDescending(c => c.GetClubRating()).ToList();
         Assert.Equal(Enumerable.Range(1, clubs.Count), clubs.Select(c => c._rank));
@@ -153,7 +152,7 @@ public class CompetitionTests
         Func<Mail.MailType, int, int, int, int, Mail> add = (type, expire, appear, club, id) => MailManager.AddMail(type, "Board", expire, appear, club, null, null, null, id, null, id + 1, id + 2, 0, 0);
         add(Mail.MailType.Friendlies, 14, 2, -1, 7);
         add(Mail.MailType.Fixtures, 5, 0, 3, 4)._read = true;
-        SaveAndReload(DataManager.Instance.Clubs[0].ClubID);
+        SaveAndReload(1);
 
         List<Mail> mail = MailManager.GetMail(false);
         Assert.Equal(new[] { 0, 1 }, mail.Select(m => m._mailID));

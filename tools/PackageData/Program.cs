@@ -48,6 +48,7 @@ static class Program
                 club._players.Add(AddPlayer(id, role, strength + R.Next(-8, 9)));
             }
             new SquadController(club).VerifyWages();
+            club.PostInitialisation();
             for (int post = 0; post < 7; post++)
             {
                 AddStaff(id, (StaffType)post);
@@ -55,6 +56,8 @@ static class Program
             // Weekly figures for the last week, season totals for about 30 to 50 weeks.
             FinanceController money = club._financeController;
             money.Balance = (3 - tier) * 5000000L + R.Next(1000000);
+            money._transferBudget = money.Balance / 2;
+            money._wageBudget = money.Balance / 10;
             foreach (var field in typeof(FinanceController).GetFields().Where(f => f.Name.StartsWith("_lw")))
             {
                 long week = (3 - tier) * R.Next(5, 50) * 1000L;
