@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 
 public static class MailManager
 {
@@ -37,20 +35,13 @@ public static class MailManager
 
     public static void Save()
     {
-        DataManager.Instance.SaveClassObjectList(_mail, "Mail", (success) => { });
+        Utils.SaveList(_mail, "Mail");
     }
 
     public static void Load()
     {
-        List<Mail> mail = new List<Mail>();
-        if (File.Exists(DataManager.Instance.GlobalFilePath + "Mail.txt"))
-        {
-            mail = JsonConvert.DeserializeObject<List<Mail>>(DataManager.Instance.ReadTextFile("Mail.txt"));
-            if (mail == null)
-                throw new InvalidDataException("Mail.txt holds no mail list");
-        }
-        _mail = mail;
-        Mail.s_nextMailID = mail.Count == 0 ? 0 : mail.Max(m => m._mailID) + 1;
+        _mail = Utils.LoadList<Mail>("Mail");
+        Mail.s_nextMailID = _mail.Count == 0 ? 0 : _mail.Max(m => m._mailID) + 1;
     }
 
     public static void HardReset()

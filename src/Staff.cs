@@ -8,7 +8,6 @@ public class Staff
     public DateTime DateOfBirth;
     public int ClubID;
     public StaffType Position;
-    public int Wage;
 
     public void IncrementClubID()
     {
@@ -33,7 +32,6 @@ public class Staff
         writer.Write(DateOfBirth.ToBinary());
         writer.Write(ClubID);
         writer.Write((int)Position);
-        writer.Write(Wage);
         return stream.ToArray();
     }
 
@@ -45,7 +43,6 @@ public class Staff
         DateOfBirth = DateTime.FromBinary(reader.ReadInt64());
         ClubID = reader.ReadInt32();
         Position = (StaffType)reader.ReadInt32();
-        Wage = reader.ReadInt32();
         return offset + (int)reader.BaseStream.Position;
     }
 }

@@ -29,7 +29,7 @@ static class Program
 
     static void AddStaff(int clubID, StaffType post)
     {
-        Staff.Add(new Staff { Name = Name(), Nationality = Nations[R.Next(Nations.Length)], DateOfBirth = Born(35, 64), ClubID = clubID, Position = post, Wage = R.Next(10, 60) * 100 });
+        Staff.Add(new Staff { Name = Name(), Nationality = Nations[R.Next(Nations.Length)], DateOfBirth = Born(35, 64), ClubID = clubID, Position = post });
     }
 
     static void Main(string[] args)
