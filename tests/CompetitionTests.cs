@@ -115,8 +115,6 @@ public class CompetitionTests
     public void ClubsAreRankedByRatingAndTheBestRatedTopClubsGoToEurope()
     {
         Game.Start();
-        // Again, now that the ratings are worked out.
-        FixtureManager.GenerateFixtures(true);
         List<Club> clubs = DataManager.Instance.Clubs.OrderByDescending(c => c.GetClubRating()).ToList();
         Assert.Equal(Enumerable.Range(1, clubs.Count), clubs.Select(c => c._rank));
         List<Club> top = clubs.Where(c => c.Tier == 1).ToList();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -41,20 +42,10 @@ public static class Game
 
     static void ClearManagers()
     {
-        Club.HardReset();
-        DateManager.HardReset();
-        Mail.HardReset();
-        ConstructionController.HardReset();
-        JobManager.HardReset();
-        StaffTransferMarket.HardReset();
-        TransferMarket.HardReset();
-        MailManager.HardReset();
-        TickerTapeList.HardReset();
-        RewardsList.HardReset();
-        CompetitionManager.HardReset();
-        FixtureManager.HardReset();
-        YouthManager.HardReset();
-        WarningPopUpList.HardReset();
+        // The game's own reset of every manager, as DataManager runs it before loading again.
+        DataManager dataManager = new GameObject().AddComponent<DataManager>();
+        typeof(DataManager).GetMethod("ResetData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dataManager, new object[] { false, false });
+        PlayerLoop.Reset();
         GameManager.Instance = null;
         LoadingScene.s_sceneToLoad = null;
     }
