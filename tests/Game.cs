@@ -50,6 +50,17 @@ public static class Game
         LoadingScene.s_sceneToLoad = null;
     }
 
+    /// <summary>What the game wrote to the console while the action ran.</summary>
+    public static string Logged(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return log.ToString();
+    }
+
     /// <summary>Builds the boot scene as the host does and steps frames until the game asks for a scene.</summary>
     public static DataManager Start(int maxFrames = 600)
     {

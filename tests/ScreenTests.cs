@@ -114,6 +114,9 @@ public class ScreenTests
         options.BringIn();
         Assert.True(options.RollbackButton.activeSelf);
 
+        Assert.Contains("Rating dialog requested", Game.Logged(options.OnRateGame));
+        Assert.Contains("OpenURL: mailto:info@studio.example?subject=", Game.Logged(options.OnSendEmail));
+
         options.RestartGame();
         Assert.False(options.gameObject.activeSelf);
         Assert.True(hub.gameObject.activeSelf);

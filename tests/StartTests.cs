@@ -12,16 +12,6 @@ public class StartTests
 {
     public StartTests() { Game.Reset(); }
 
-    static string Logged(Action action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
-    }
-
     [Fact]
     public void AchievementSignInIsDelayedAndCountedUntilTheMaximum()
     {
@@ -36,13 +26,13 @@ public class StartTests
         for (int start = 2; start <= 4; start++)
         {
             Game.Quit();
-            log = Logged(() => { new GameObject().AddComponent<AchievementManager>(); PlayerLoop.Step(31); });
+            log = Game.Logged(() => { new GameObject().AddComponent<AchievementManager>(); PlayerLoop.Step(31); });
         }
         Assert.Equal(3, PlayerPrefs.GetInt(key));
         Assert.Contains("max login requests exceeded. Requests attempted: 3", log);
 
         // No achievement has an ID yet, so nothing is reported.
-        Assert.Equal("", Logged(() => AchievementManager.Instance.UnlockAchievement(AchievementManager.Achievement.GoldenBoot)));
+        Assert.Equal("", Game.Logged(() => AchievementManager.Instance.UnlockAchievement(AchievementManager.Achievement.GoldenBoot)));
     }
 
     [Theory]
@@ -100,7 +90,7 @@ public class StartTests
         new Texture { name = "pitch" };
         new Texture { name = "" };
         new Texture { name = "badge" };
-        Assert.Equal("0. pitch\n2. badge\n" + Environment.NewLine, Logged(Debugger.ListLoadedTextures));
+        Assert.Equal("0. pitch\n2. badge\n" + Environment.NewLine, Game.Logged(Debugger.ListLoadedTextures));
     }
 
     [Fact]
