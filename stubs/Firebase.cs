@@ -12,8 +12,8 @@ namespace Firebase.Storage
 
         public StorageReference GetReferenceFromUrl(string url)
         {
-            if (url == null || !url.StartsWith("gs://")) throw new ArgumentException("Not a gs:// url: " + url);
-            return new StorageReference("").Child(url.Substring(5));
+            // gs://bucket/path is kept as bucket/path under the storage folder.
+            return new StorageReference(url.Substring("gs://".Length).Trim('/'));
         }
     }
 
@@ -33,10 +33,7 @@ namespace Firebase.Storage
 
         public StorageReference Child(string path)
         {
-            foreach (var part in path.Split('/'))
-                if (part == "..") throw new ArgumentException("Path may not leave the bucket: " + path);
-            string rest = path.Trim('/');
-            return new StorageReference(this.path.Length == 0 ? rest : this.path + "/" + rest);
+            return new StorageReference(this.path + "/" + path.Trim('/'));
         }
 
         public Task<byte[]> GetBytesAsync(long maxDownloadSizeBytes)

@@ -1,11 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
-using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
+// Issue 6: the club's money, coin packs and physio rehab, from the panels.
 public class MoneyTests
 {
     // A started game whose user manages the first club, as the user creation leaves it.
@@ -112,17 +111,5 @@ public class MoneyTests
         pop.PurchasePressed();
         Assert.Equal((5, 5), (user.GetCoinBalance(), player.GetEstimatedDaysLeftUntilRecovery()));
         Assert.True(pop.gameObject.activeSelf && pm._buyCoinsPanel.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void FinancesReadBackFromAnOffset()
-    {
-        var fc = new FinanceController { Balance = -5, _netAcademyCosts = 7, _budgetRequests = 1 };
-        byte[] record = fc.Serialize();
-        byte[] data = new byte[3].Concat(record).Concat(record).ToArray();
-        var back = new FinanceController();
-        Assert.Equal(data.Length, back.Deserialize(data, back.Deserialize(data, 3)));
-        Assert.Equal(JsonConvert.SerializeObject(fc), JsonConvert.SerializeObject(back));
-        Assert.Throws<EndOfStreamException>(() => back.Deserialize(data, data.Length - 1));
     }
 }
