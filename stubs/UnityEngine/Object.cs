@@ -11,7 +11,7 @@ namespace UnityEngine
     public class Object
     {
         internal static readonly List<Object> Live = new List<Object>();
-        internal bool destroyed, keepOnLoad;
+        internal bool destroyed;
 
         public string name { get; set; }
 
@@ -81,9 +81,9 @@ namespace UnityEngine
             lock (Live) Live.Remove(obj);
         }
 
+        // No scene is ever unloaded here, so every object already stays.
         public static void DontDestroyOnLoad(Object target)
         {
-            if ((object)target != null) target.keepOnLoad = true;
         }
 
         public static implicit operator bool(Object o) => (object)o != null && !o.destroyed;

@@ -12,15 +12,7 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    public class Font : Object
-    {
-        public Font() { }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
-    }
+    public class Font : Object { }
 }
 
 namespace UnityEngine.SceneManagement
