@@ -66,9 +66,10 @@ public class AchievementManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Every slot starts out null and is never filled here, so GetAchievementID returns null and no
-    /// progress is reported until IDs are assigned.
+    /// The IDs are issued by the game service and assigned in the scene. An empty slot has no ID, so
+    /// its progress is not reported.
     /// </summary>
+    [SerializeField]
     string[] androidAchievementIDs = new string[(int)Achievement.NumAchievements];
 
     /// <summary>
@@ -236,7 +237,7 @@ public class AchievementManager : MonoBehaviour
         string achievementID = GetAchievementID(achievement);
 
         // Achievements without a configured ID are skipped silently, with no log.
-        if (achievementID != null)
+        if (!string.IsNullOrEmpty(achievementID))
         {
             // Reports a percentage in the range 0 to 100, so 50 means half done; the result comes
             // back later through the callback.

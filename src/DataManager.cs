@@ -663,7 +663,9 @@ public class DataManager : MonoBehaviour
         
         Debug.Log("User cache cleared successfully");
         // This must run after DeleteAll. The backed-up coins, reputation and badge that ResetData
-        // writes would otherwise be wiped again.
+        // writes would otherwise be wiped again. DeleteAll wiped any earlier backup, so this one is
+        // always taken.
+        Instance.hasUserData = false;
         Instance.ResetData(false, backUpRep);
         PlayerPrefs.Save();
     }
@@ -938,8 +940,8 @@ public class DataManager : MonoBehaviour
                             CurrentUser.Initialise();
 
                             // The coin balance is replaced by the value backed up at the last
-                            // reset. It is 0 when no backup key exists.
-                            CurrentUser.OverrideCoinBalance(PlayerPrefs.GetInt("BackedUpCoins", 0));
+                            // reset. The saved balance stays when no backup key exists.
+                            CurrentUser.OverrideCoinBalance(PlayerPrefs.GetInt("BackedUpCoins", CurrentUser.GetCoinBalance()));
                             // Reputation is only ever raised from the backup, never lowered.
                             if (PlayerPrefs.GetFloat("BackedUpRep", 0) > CurrentUser.reputation)
                             {
@@ -997,14 +999,21 @@ public class DataManager : MonoBehaviour
             _progressText.text = ScriptLocalization.LoadingClubs;
         }
         yield return null;
-  
+        try
+        {
             using (StreamReader file = new StreamReader(GlobalFilePath + "Club.txt"))
             using (JsonReader reader = new JsonTextReader(file))
             {
                 JsonSerializer ser = new JsonSerializer();
                 Clubs = ser.Deserialize<List<Club>>(reader);
             }
-        
+        }
+        catch
+        {
+            Debug.LogError("Error Loading Club File");
+            ResetData(true, true);
+            yield break;
+        }
 
         for (int i = 0; i < Clubs.Count; i++)
         {
@@ -1231,7 +1240,7 @@ public class DataManager : MonoBehaviour
 		localReference.GetBytesAsync(5242880L).ContinueWith((Task<byte[]> task) => {
 			if (task.IsFaulted || task.IsCanceled)
 			{
-                Debug.Log(task.Exception.ToString());
+                Debug.Log(task.IsCanceled ? "Cancelled" : task.Exception.ToString());
 				// Uh-oh, an error occurred!
 			}
 			else
@@ -1306,16 +1315,26 @@ public class DataManager : MonoBehaviour
             _progressText.text = ScriptLocalization.LoadingUser;
         }
         bool error = false;
+        bool userFailed = false;
         //<<<<<<<<<<<<<<<<<<<<<<<USER>>>>>>>>>>>>>>>>>>>>>>>>
 
         FileExists("UserBinary.csd", (found) =>
         {
             if (found)
             {
-                byte[] userBinary = File.ReadAllBytes(GlobalFilePath + "UserBinary.csd");
-                CurrentUser = new User();
-                
-                CurrentUser.Deserialize(userBinary);
+                try
+                {
+                    byte[] userBinary = File.ReadAllBytes(GlobalFilePath + "UserBinary.csd");
+                    User user = new User();
+
+                    user.Deserialize(userBinary);
+                    CurrentUser = user;
+                }
+                catch
+                {
+                    Debug.LogError("Error Loading User File");
+                    userFailed = true;
+                }
             }
             else
             {
@@ -1341,6 +1360,11 @@ public class DataManager : MonoBehaviour
 
         if (error)
         {
+            yield break;
+        }
+        if (userFailed)
+        {
+            ResetData(true, true);
             yield break;
         }
         GC.Collect();
@@ -1659,7 +1683,7 @@ public class DataManager : MonoBehaviour
         localReference.PutBytesAsync(data, null, null, CancellationToken.None, null).ContinueWith((Task<StorageMetadata> task) => {
             if (task.IsFaulted || task.IsCanceled)
             {
-                Debug.Log(task.Exception.ToString());
+                Debug.Log(task.IsCanceled ? "Cancelled" : task.Exception.ToString());
                 // Uh-oh, an error occurred!
             }
             else

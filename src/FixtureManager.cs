@@ -80,6 +80,8 @@ public static class FixtureManager
         // The GetNext lookups take the first match in list order, so they return the earliest
         // fixture only while the list stays date-sorted.
         AllFixtures.Sort((p1, p2) => p1._matchDate.CompareTo(p2._matchDate));
+        // Fixtures added later take GameIDs after the highest loaded one.
+        FixtureCount = AllFixtures.Count == 0 ? 0 : AllFixtures.Max(f => f.GameID) + 1;
 
         Initialised = true;
     }
@@ -108,6 +110,8 @@ public static class FixtureManager
         }
 
         AllFixtures.Sort((p1, p2) => p1._matchDate.CompareTo(p2._matchDate));
+        // Fixtures added later take GameIDs after the highest loaded one.
+        FixtureCount = AllFixtures.Count == 0 ? 0 : AllFixtures.Max(f => f.GameID) + 1;
 
         Initialised = true;
     }

@@ -72,13 +72,14 @@ public class PhysioPopUp : BasePanel
 
 	public void PurchasePressed()
 	{
+		int daysLeft = injuredPlayer.GetEstimatedDaysLeftUntilRecovery();
 		if (StoreManager.PurchasePlayerRehab(injuredPlayer))
 		{
 			//check to see if injury is sufficient to warrent a message from physio
 			Staff physioInto = GameManager.Instance.GetMyClub().GetStaffMember(StaffType.Physiotherapist);
-			// The physio message only appears when more than 2 days remain, read after the
-			// purchase has gone through.
-			if (physioInto != null && injuredPlayer.GetEstimatedDaysLeftUntilRecovery() > 2)
+			// The physio message only appears when more than 2 days remained, read before the
+			// purchase shortens the injury.
+			if (physioInto != null && daysLeft > 2)
 			{
 				PanelManager.Instance.ShowTickerTapeMessage(physioInto, TickerTapeEntry.TickerTapePanelType.PlayerReturnsRehab, null,
 					I2.Loc.ScriptLocalization.ButtonOkay, 2, (int)injuredPlayer.PlayerID);

@@ -100,6 +100,9 @@ public class DataTests
         Game.Quit();
         dm = Game.Start();
         Assert.Equal(saved, Snapshot(dm));
+        // A fixture added after the load takes a new GameID.
+        FixtureManager.AddFixture(new Fixture());
+        Assert.Equal(FixtureManager.GetAllFixtures().Count, FixtureManager.GetAllFixtures().Select(f => f.GameID).Distinct().Count());
     }
 
     [Fact]
@@ -116,6 +119,14 @@ public class DataTests
         Assert.Empty(Files("/2"));
         // The previous slot is loaded.
         Assert.Equal(Game.DataPath + "/1/", dm.GlobalFilePath);
+
+        // A truncated user file is set aside too; with no older slot the root folder is loaded.
+        File.WriteAllBytes(Game.DataPath + "/1/UserBinary.csd", new byte[] { 1, 2 });
+        PlayerPrefs.SetInt("LastSave", 1);
+        Game.Quit();
+        Game.Start();
+        Assert.Equal("User Creation", SceneManager.RequestedScene);
+        Assert.Contains("UserBinary.csd", Files("/CorruptData"));
 
         // A damaged root folder is set aside too, and the packaged data is copied and loaded again.
         PlayerPrefs.DeleteKey("LastSave");
@@ -151,6 +162,16 @@ public class DataTests
         dm.CurrentUser.OverrideCoinBalance(40);
         dm.CurrentUser.reputation = 5;
         Assert.Equal(saved, Snapshot(dm));
+
+        // With no backup the saved coins stay; a missing club file is set aside and the root folder is loaded.
+        PlayerPrefs.DeleteKey("BackedUpCoins");
+        Game.Quit();
+        Assert.Equal(40, Game.Start().CurrentUser.GetCoinBalance());
+        File.Delete(Game.DataPath + "/1/Club.txt");
+        Game.Quit();
+        Game.Start();
+        Assert.Equal("User Creation", SceneManager.RequestedScene);
+        Assert.Contains("User.txt", Files("/CorruptData"));
     }
 
     [Fact]
@@ -175,6 +196,11 @@ public class DataTests
         LoadAgain(dm.RestartLoadProcess);
         Assert.Equal("User Creation", SceneManager.RequestedScene);
         Assert.Equal(16, dm.Clubs.Count);
+
+        // A second restart in the same session backs up the new game's user.
+        dm.CurrentUser = new User { _coins = 70 };
+        DataManager.Restart(true);
+        Assert.Equal(70, PlayerPrefs.GetInt("BackedUpCoins"));
     }
 
     [Fact]

@@ -89,9 +89,9 @@ public class MoneyTests
     {
         Player player = StartWithClub()._players[0];
         player._injuryIndex = 0;
-        player._injuryReturnDate = DateManager.GetDate().AddDays(11);
+        player._injuryReturnDate = DateManager.GetDate().AddDays(5);
         User user = DataManager.Instance.CurrentUser;
-        user.OverrideCoinBalance(60);
+        user.OverrideCoinBalance(30);
         var pm = new GameObject().AddComponent<PanelManager>();
         pm._tickerTapeText = new GameObject().AddComponent<Text>();
         pm._buyCoinsPanel = new GameObject().AddComponent<BasePanel>();
@@ -99,17 +99,17 @@ public class MoneyTests
         var pop = Panel<PhysioPopUp>();
 
         pop.ShowInjuredPlayer(player);
-        Assert.Equal(new[] { player.PlayerName, InjuryData.GetInjuryName(0), player.GetEstimatedDaysLeftUntilRecoveryString(), "11 Days", "55" },
+        Assert.Equal(new[] { player.PlayerName, InjuryData.GetInjuryName(0), player.GetEstimatedDaysLeftUntilRecoveryString(), "5 Days", "25" },
             new[] { pop.playerName, pop.injury, pop.returnDate, pop.returnToTrainingIn, pop.costText }.Select(t => t.text));
         pop.PurchasePressed();
-        Assert.Equal((5, 5), (user.GetCoinBalance(), player.GetEstimatedDaysLeftUntilRecovery()));
+        Assert.Equal((5, 2), (user.GetCoinBalance(), player.GetEstimatedDaysLeftUntilRecovery()));
         Assert.Contains(player.PlayerName, pm._tickerTapeText.text);
         Assert.False(pop.gameObject.activeSelf);
 
-        // 25 asked, 5 held: nothing changes, the panel stays and the coin store opens.
+        // 10 asked, 5 held: nothing changes, the panel stays and the coin store opens.
         pop.ShowInjuredPlayer(player);
         pop.PurchasePressed();
-        Assert.Equal((5, 5), (user.GetCoinBalance(), player.GetEstimatedDaysLeftUntilRecovery()));
+        Assert.Equal((5, 2), (user.GetCoinBalance(), player.GetEstimatedDaysLeftUntilRecovery()));
         Assert.True(pop.gameObject.activeSelf && pm._buyCoinsPanel.gameObject.activeSelf);
     }
 }
