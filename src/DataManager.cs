@@ -167,7 +167,7 @@ public class DataManager : MonoBehaviour
     {
         // Staff and players at ClubID -4 are the pool that is recycled this time. Players are
         // ordered by potential, highest first.
-        var staffEmployed = Staff.FindAll(s => s.ClubID == -4);
+        var unemployedStaff = Staff.FindAll(s => s.ClubID == -4);
         List<Player> retiredOrderedPlayers = Players.FindAll(p => p.ClubID == -4).OrderByDescending(p => p.Potential).ToList();
         int[] staffTypeNeeded = new int[7];
         // The number of new players depends on how many players sit at -4: more than 500 gives 90,
@@ -186,52 +186,52 @@ public class DataManager : MonoBehaviour
         // Each count is how many staff will be freed for that position.
         for (int i = 0; i < 7; i++)
         {
-            staffTypeNeeded[i] = staffEmployed.FindAll(s => (int)s.Position == i).Count;
+            staffTypeNeeded[i] = unemployedStaff.FindAll(s => (int)s.Position == i).Count;
         }
        
         // Swaps names with the best-potential players, one staff member per player. It stops at
         // the shorter list, so with 10 staff and 4 players only the first 4 staff are swapped.
-        for (int i = 0; i < staffEmployed.Count; i++)
+        for (int i = 0; i < unemployedStaff.Count; i++)
         {
             if (i >= retiredOrderedPlayers.Count) { break; }
-            string staffname = staffEmployed[i].Name;
-            string staffnationality = staffEmployed[i].Nationality;
-            staffEmployed[i].Name = retiredOrderedPlayers[i].PlayerName;
-            staffEmployed[i].DateOfBirth = retiredOrderedPlayers[i].DateOfBirth;
-            staffEmployed[i].Nationality = retiredOrderedPlayers[i].Nationality;
+            string staffname = unemployedStaff[i].Name;
+            string staffnationality = unemployedStaff[i].Nationality;
+            unemployedStaff[i].Name = retiredOrderedPlayers[i].PlayerName;
+            unemployedStaff[i].DateOfBirth = retiredOrderedPlayers[i].DateOfBirth;
+            unemployedStaff[i].Nationality = retiredOrderedPlayers[i].Nationality;
             retiredOrderedPlayers[i].PlayerName = staffname;
             retiredOrderedPlayers[i].Nationality = staffnationality;
         }
        
         // Takes both lists again because the first lists held only -4. Every negative staff member
         // and every player from -1 to -4 now has IncrementClubID applied.
-        staffEmployed = Staff.FindAll(s => s.ClubID < 0);
+        unemployedStaff = Staff.FindAll(s => s.ClubID < 0);
         retiredOrderedPlayers = Players.FindAll(p => p.ClubID < 0 && p.ClubID > -5);
-        for (int i = 0; i < staffEmployed.Count; i++)
+        for (int i = 0; i < unemployedStaff.Count; i++)
         {
-            staffEmployed[i].IncrementClubID();
+            unemployedStaff[i].IncrementClubID();
         }
         for (int i = 0; i < retiredOrderedPlayers.Count; i++)
         {
             retiredOrderedPlayers[i].IncrementClubID();
         }
-        staffEmployed = Staff.FindAll(s => s.ClubID <= 0);
+        unemployedStaff = Staff.FindAll(s => s.ClubID <= 0);
         List<Staff> retiredList = new List<Staff>();
         for (int i = 0; i < 7; i++)
         {
             // Frees staff for each position, searching ClubID 0 first and then -1, -2 and -3 until
             // the count from before is met. A shortfall is logged, and the staff that were found
             // are still freed.
-            retiredList = staffEmployed.FindAll(s => s.ClubID == 0 && (int)s.Position == i);
+            retiredList = unemployedStaff.FindAll(s => s.ClubID == 0 && (int)s.Position == i);
             if (retiredList.Count < staffTypeNeeded[i])
             {
-                retiredList.AddRange(staffEmployed.FindAll(s => s.ClubID == -1 && (int)s.Position == i));
+                retiredList.AddRange(unemployedStaff.FindAll(s => s.ClubID == -1 && (int)s.Position == i));
                 if (retiredList.Count < staffTypeNeeded[i])
                 {
-                    retiredList.AddRange(staffEmployed.FindAll(s => s.ClubID == -2 && (int)s.Position == i));
+                    retiredList.AddRange(unemployedStaff.FindAll(s => s.ClubID == -2 && (int)s.Position == i));
                     if (retiredList.Count < staffTypeNeeded[i])
                     {
-                        retiredList.AddRange(staffEmployed.FindAll(s => s.ClubID == -3 && (int)s.Position == i));
+                        retiredList.AddRange(unemployedStaff.FindAll(s => s.ClubID == -3 && (int)s.Position == i));
                     }
                 }
             }
@@ -931,9 +931,9 @@ public class DataManager : MonoBehaviour
             {
                 try
                 {
-                    User.LoadUser(list =>
+                    User.LoadUser(user =>
                     {
-                        CurrentUser = list;
+                        CurrentUser = user;
 
                         if (CurrentUser != null)
                         {
@@ -1690,9 +1690,9 @@ public class DataManager : MonoBehaviour
             {
                 // Metadata contains file metadata such as size, content-type, and md5hash.
                 StorageMetadata metadata = task.Result;
-                string md5Hash = metadata.DownloadUrl.ToString();
+                string downloadUrl = metadata.DownloadUrl.ToString();
                 Debug.Log("Finished uploading...");
-                Debug.Log("download url = " + md5Hash);
+                Debug.Log("download url = " + downloadUrl);
             }
         });
     }

@@ -76,12 +76,12 @@ public class PhysioPopUp : BasePanel
 		if (StoreManager.PurchasePlayerRehab(injuredPlayer))
 		{
 			//check to see if injury is sufficient to warrent a message from physio
-			Staff physioInto = GameManager.Instance.GetMyClub().GetStaffMember(StaffType.Physiotherapist);
+			Staff physio = GameManager.Instance.GetMyClub().GetStaffMember(StaffType.Physiotherapist);
 			// The physio message only appears when more than 2 days remained, read before the
 			// purchase shortens the injury.
-			if (physioInto != null && daysLeft > 2)
+			if (physio != null && daysLeft > 2)
 			{
-				PanelManager.Instance.ShowTickerTapeMessage(physioInto, TickerTapeEntry.TickerTapePanelType.PlayerReturnsRehab, null,
+				PanelManager.Instance.ShowTickerTapeMessage(physio, TickerTapeEntry.TickerTapePanelType.PlayerReturnsRehab, null,
 					I2.Loc.ScriptLocalization.ButtonOkay, 2, (int)injuredPlayer.PlayerID);
 			}
 			Dismiss();
