@@ -570,9 +570,7 @@ public class DataManager : MonoBehaviour
 
     public void WriteDataFile(string fileName, string fileData, Action<bool> callback)
     {
-        string path = string.Empty;
-       
-        path = GlobalFilePath + fileName;
+        string path = GlobalFilePath + fileName;
         
         try
         {
@@ -1388,7 +1386,7 @@ public class DataManager : MonoBehaviour
             while (index < staffBinary.Length)
             {
                 Staff member = new Staff();
-                index = (int)member.Deserialize(staffBinary, index);
+                index = member.Deserialize(staffBinary, index);
                 Staff.Add(member);
             }
         }
@@ -1418,7 +1416,7 @@ public class DataManager : MonoBehaviour
             while (index < clubBinary.Length)
             {
                 Club club = new Club();
-                index = (int)club.Deserialize(clubBinary, index);
+                index = club.Deserialize(clubBinary, index);
                 Clubs.Add(club);
             }
         }
@@ -1446,7 +1444,7 @@ public class DataManager : MonoBehaviour
             while (index < playerBinary.Length)
             {
                 Player player = new Player();
-                index = (int)player.Deserialize(playerBinary, index);
+                index = player.Deserialize(playerBinary, index);
                 Players.Add(player);
             }
         }

@@ -16,7 +16,7 @@ public class PMLeagueTable_Panel : BasePanel
         if (calledByManager)
         {
             Club c = GameManager.Instance.GetMyClub();
-            _leagueName.text = League.GetLeagueName(c.Country, (int)c.Tier);
+            _leagueName.text = League.GetLeagueName(c.Country, c.Tier);
             _badge.SetCompetition(CompetitionManager.GetLeagueID(c.Country, c.Tier));
             _leagueTable.SetCountry(c.Country);
             _leagueTable.SetTier(c.Tier);

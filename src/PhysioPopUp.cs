@@ -82,7 +82,7 @@ public class PhysioPopUp : BasePanel
 			if (physio != null && daysLeft > 2)
 			{
 				PanelManager.Instance.ShowTickerTapeMessage(physio, TickerTapeEntry.TickerTapePanelType.PlayerReturnsRehab, null,
-					I2.Loc.ScriptLocalization.ButtonOkay, 2, (int)injuredPlayer.PlayerID);
+					I2.Loc.ScriptLocalization.ButtonOkay, 2, injuredPlayer.PlayerID);
 			}
 			Dismiss();
 		}

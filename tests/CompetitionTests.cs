@@ -4,7 +4,6 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Issue 4.
 public class CompetitionTests
 {
     public CompetitionTests() { Game.Reset(); }

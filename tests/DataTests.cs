@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 3: the game's data, started, saved and loaded as the host runs it.
+// The game's data, started, saved and loaded as the host runs it.
 public class DataTests
 {
     public DataTests() { Game.Reset(); }

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 6: the club's money, coin packs and physio rehab, from the panels.
+// The club's money, coin packs and physio rehab, from the panels.
 public class MoneyTests
 {
     // A started game whose user manages the first club, as the user creation leaves it.

@@ -7,7 +7,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Issue 2: the jobs that run on the engine and outside-service stand-ins.
+// The jobs that run on the engine and outside-service stand-ins.
 public class StartTests
 {
     public StartTests() { Game.Reset(); }
