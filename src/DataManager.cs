@@ -446,7 +446,7 @@ public class DataManager : MonoBehaviour
         // LastSave 3 wraps back to 1.
         int saveCounter = PlayerPrefs.GetInt("LastSave", 0);
         saveCounter++;
-        if (saveCounter > 3)
+        if (saveCounter > SaveCount)
         {
             saveCounter = 1;
         }
@@ -601,7 +601,7 @@ public class DataManager : MonoBehaviour
     {
         int lastSave = 1;
         bool oldSaveFound = false;
-        for (int i = 0; i < 3; i++)
+        for (int i = 0; i < SaveCount; i++)
         {
             GlobalFilePath = persistentDataPath + "/" + lastSave.ToString() + "/";
             // FileExists calls back synchronously, so the lambda sees the current lastSave and
@@ -769,7 +769,7 @@ public class DataManager : MonoBehaviour
             }
             // After three failures every slot has been tried once. The same popup or restart path
             // is used, and the root folder is targeted first so that the restart loads from it.
-            if (_loadFailures == 3)
+            if (_loadFailures == SaveCount)
             {
                 if (_corruptDataPopup != null)
                 {
@@ -789,7 +789,7 @@ public class DataManager : MonoBehaviour
             i = i - _loadFailures;
             if (i < 1)
             {
-                i = i + 3;
+                i = i + SaveCount;
             }
             GlobalFilePath = persistentDataPath + "/" + i.ToString() + "/";
             // A fallback slot that was never written has no folder, so loading falls back to the
